@@ -1,0 +1,7 @@
+public enum MyTextLanguage
+{
+    English,
+    Japanese,
+    SimplifiedChinese,
+    TraditionalChinese,
+}
