@@ -7,15 +7,7 @@ using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static GameObject Make(string name, GameObject parent = null, bool active = true)
-{
-    var g = new GameObject(name);
-    g.transform.SetParent(parent?.transform);
-    g.SetActive(active);
-    return g;
-}
-
-static Text Label(string name, GameObject parent) => Make(name, parent).AddComponent<Text>();
+static Text Label(string name, GameObject parent) => Host.Make(name, parent).AddComponent<Text>();
 
 static void Screen(string title)
 {
@@ -25,11 +17,11 @@ static void Screen(string title)
 
 Screen("Ad test screen (scene Title)");
 SceneManager.LoadScene("Title");
-var adScene = Make("AdTest", active: false);
-var admob = Make("Ads", adScene).AddComponent<HP1Admob>();
-var canvas = Make("AdLoadCanvas", adScene, false).AddComponent<Canvas>();
+var adScene = Host.Make("AdTest", active: false);
+var admob = Host.Make("Ads", adScene).AddComponent<HP1Admob>();
+var canvas = Host.Make("AdLoadCanvas", adScene, false).AddComponent<Canvas>();
 canvas.gameObject.AddComponent<DialogManager>();
-var adTest = Make("Buttons", adScene).AddComponent<AdmobExample>();
+var adTest = Host.Make("Buttons", adScene).AddComponent<AdmobExample>();
 adTest.adLoadCanvas = canvas;
 adScene.SetActive(true);
 Host.Step();
@@ -51,9 +43,9 @@ foreach (var (button, press) in new (string, Action)[] { ("reward", adTest.OnBut
 }
 
 Screen("Banner");
-var ads = Make("Ads").AddComponent<HP1Admob>();
-var clear = Make("StageClear", active: false).AddComponent<StageClearManager>();
-var hero = Make("HeroDialog", active: false).AddComponent<Hp1HeroDialogManager>();
+var ads = Host.Make("Ads").AddComponent<HP1Admob>();
+var clear = Host.Make("StageClear", active: false).AddComponent<StageClearManager>();
+var hero = Host.Make("HeroDialog", active: false).AddComponent<Hp1HeroDialogManager>();
 foreach (var scene in new[] { "Logo", "Title", "Battle" })
 {
     SceneManager.LoadScene(scene);
@@ -76,9 +68,9 @@ Screen("Licence dialog");
 var panel = Host.Prefab("LicensePanel");
 Label("Name", panel);
 Label("Content", panel);
-var licenseDialog = Make("LicenseDialog", active: false);
-var scroll = Make("Scroll", licenseDialog).AddComponent<ScrollRect>();
-scroll.content = Make("Content", scroll.gameObject).GetComponent<RectTransform>();
+var licenseDialog = Host.Make("LicenseDialog", active: false);
+var scroll = Host.Make("Scroll", licenseDialog).AddComponent<ScrollRect>();
+scroll.content = Host.Make("Content", scroll.gameObject).GetComponent<RectTransform>();
 var licenseManager = licenseDialog.AddComponent<Hp1HeroDialogManager>();
 licenseDialog.AddComponent<LicenseManager>().Wire("scrollRect", scroll).Wire("licensePanelPrefab", panel).Wire("licenseTexts", new[] {
     new TextAsset("{\"title\": \"Engine\", \"content\": \"MIT License\"}"),
@@ -96,8 +88,8 @@ SystemConfig.LoadConfig();
 var save = SaveData.Instance.main;
 (save.playerName, save.totalRetry, save.totalTurn, save.totalDamage, save.playTime) = ("Hero", 3, 120, 4500, 3725f);
 SaveData.Instance.rush.stars[0] = 3;
-Make("EventSystem").AddComponent<EventSystem>();
-var profile = Make("ProfileDialog", active: false);
+Host.Make("EventSystem").AddComponent<EventSystem>();
+var profile = Host.Make("ProfileDialog", active: false);
 var profileDialog = profile.AddComponent<DialogManager>();
 var profileManager = profile.AddComponent<ProfileManager>();
 foreach (var field in new[] { "playerNameText", "playTimeText", "totalRetryText", "totalTurnText", "totalDamageText", "versionText", "starText" })
@@ -116,8 +108,8 @@ Screen("Unlock check");
 var rush = SaveData.Instance.rush;
 rush.defeated[0] = rush.defeated[1] = true;
 rush.stars[0] = rush.stars[1] = 3;
-var unlock = Make("UnlockCheck", active: false);
-var unlockDialog = Make("UnlockDialog", unlock, false);
+var unlock = Host.Make("UnlockCheck", active: false);
+var unlockDialog = Host.Make("UnlockDialog", unlock, false);
 var unlockText = Label("Message", unlockDialog);
 var unlockDialogManager = unlockDialog.AddComponent<DialogManager>();
 unlockDialog.AddComponent<UnlockDialogItem>().Wire("stageText", unlockText);
@@ -136,7 +128,7 @@ while (unlockDialog.activeSelf)
 }
 
 Screen("Sound test");
-Make("SoundTest").AddComponent<SoundExp>();
+Host.Make("SoundTest").AddComponent<SoundExp>();
 for (int second = 1; second <= 8; second++)
 {
     Host.Run(1f);
@@ -146,12 +138,12 @@ for (int second = 1; second <= 8; second++)
 
 Screen("Mirror spark test");
 var sparkPrefab = Host.Prefab("Sparks");
-Make("Spark1", sparkPrefab).AddComponent<ParticleSystem>();
-Make("Spark2", sparkPrefab).AddComponent<ParticleSystem>();
-var mirrorTest = Make("MirrorTest", active: false);
-Make("Mirror", mirrorTest).GetComponent<RectTransform>().sizeDelta = new Vector2(100, 10);
-var pc = Make("Marker");
-var mirror = mirrorTest.AddComponent<TestSc>().Wire("sortGrp", Make("Sorting").AddComponent<SortingGroup>()).Wire("particlePrefab", sparkPrefab);
+Host.Make("Spark1", sparkPrefab).AddComponent<ParticleSystem>();
+Host.Make("Spark2", sparkPrefab).AddComponent<ParticleSystem>();
+var mirrorTest = Host.Make("MirrorTest", active: false);
+Host.Make("Mirror", mirrorTest).GetComponent<RectTransform>().sizeDelta = new Vector2(100, 10);
+var pc = Host.Make("Marker");
+var mirror = mirrorTest.AddComponent<TestSc>().Wire("sortGrp", Host.Make("Sorting").AddComponent<SortingGroup>()).Wire("particlePrefab", sparkPrefab);
 mirror.pc = pc;
 mirrorTest.SetActive(true);
 foreach (var at in new[] { new Vector3(50, 12), new Vector3(130, 2), new Vector3(50, 30) })
@@ -163,12 +155,12 @@ foreach (var at in new[] { new Vector3(50, 12), new Vector3(130, 2), new Vector3
 }
 
 Screen("Laser spark test");
-var laserTest = Make("LaserTest");
-var laser = Make("Laser", laserTest).GetComponent<RectTransform>();
+var laserTest = Host.Make("LaserTest");
+var laser = Host.Make("Laser", laserTest).GetComponent<RectTransform>();
 laser.sizeDelta = new Vector2(200, 10);
 var spark3 = laserTest.AddComponent<test3>();
-(spark3.target, spark3.kizyun) = (laser.gameObject, Make("Marker"));
-spark3.particles = new[] { Make("Spark1").AddComponent<ParticleSystem>(), Make("Spark2").AddComponent<ParticleSystem>() };
+(spark3.target, spark3.kizyun) = (laser.gameObject, Host.Make("Marker"));
+spark3.particles = new[] { Host.Make("Spark1").AddComponent<ParticleSystem>(), Host.Make("Spark2").AddComponent<ParticleSystem>() };
 spark3.particleAnimationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 foreach (var at in new[] { new Vector3(100, 20), new Vector3(100, 20), new Vector3(100, 60) })
 {
@@ -179,7 +171,7 @@ foreach (var at in new[] { new Vector3(100, 20), new Vector3(100, 20), new Vecto
 }
 
 Screen("Text height");
-var text = Make("Text").AddComponent<Text>();
+var text = Host.Make("Text").AddComponent<Text>();
 text.rectTransform.sizeDelta = new Vector2(300, 20);
 text.gameObject.AddComponent<AdjustText>().adjustHeight = true;
 foreach (var content in new[] { "one line", "three\nlines\nnow" })
@@ -190,7 +182,7 @@ foreach (var content in new[] { "one line", "three\nlines\nnow" })
 }
 
 Screen("Stage-clear screen");
-var stageClear = Make("StageClear", active: false);
+var stageClear = Host.Make("StageClear", active: false);
 var result = Label("Result", stageClear);
 result.text = "Stage 3 cleared in 12 turns!";
 var stageClearManager = stageClear.AddComponent<StageClearManager>().Wire("uiColor", new Color(1, 0.8f, 0)).Wire("resultText", result);

@@ -1,0 +1,27 @@
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The stand-in is one static world: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts in an empty world, as the game starts.</summary>
+public abstract class World
+{
+    protected World()
+    {
+        Host.Reset();
+        Restart();
+    }
+
+    /// <summary>The game starts anew: saved data and settings are read again.</summary>
+    protected static void Restart()
+    {
+        foreach (var (type, field) in new[] { (typeof(SaveData), "instance"), (typeof(SystemConfig), "config") })
+            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    protected static Text Label(string name, GameObject parent) => Host.Make(name, parent).AddComponent<Text>();
+}
