@@ -1,13 +1,11 @@
 using System.Reflection;
 using StandIn;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The stand-in is one static world: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each test starts in an empty world, as the game starts.</summary>
+/// <summary>Each test starts in an empty world, as the game starts; the screens are built by the example's Scenes.</summary>
 public abstract class World
 {
     protected World()
@@ -22,6 +20,4 @@ public abstract class World
         foreach (var (type, field) in new[] { (typeof(SaveData), "instance"), (typeof(SystemConfig), "config") })
             type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
-
-    protected static Text Label(string name, GameObject parent) => Host.Make(name, parent).AddComponent<Text>();
 }
