@@ -195,10 +195,10 @@ public class TestSc : MonoBehaviour
             }
         }
 
-        // The chosen edge must cross or lie partly inside a circle of radius rayRange around the
-        // marker.
+        // The chosen edge must cross or lie inside a circle of radius rayRange around the marker;
+        // an edge with no crossing lies wholly inside when one of its ends does.
         var intersection = LineCircleIntersection(rayStart, rayRange, rightMirrorPoint, leftMirrorPoint);
-        if (intersection == null)
+        if (intersection == null && Vector2.Distance(rayStart, rightMirrorPoint) > rayRange)
         {
             StopParticle();
             return;

@@ -292,11 +292,11 @@ public class test3 : MonoBehaviour {
         }
 
         
-        // Each channel stays within 0..1 (0.5 ± 0.5); red cycles twice a second, while green and
-        // blue cycle at their own faster rates.
+        // Each channel stays within 0..1 (0.5 ± 0.5) and cycles twice a second; green and blue run
+        // 240 and 480 degrees ahead of red.
         particleColor.r = (particleBaseFloat) + Mathf.Sin(Mathf.PI * 2 * particleColorFreq * Time.time) / 2;
-        particleColor.g = (particleBaseFloat) + Mathf.Sin((Mathf.PI * 2 + 240) * particleColorFreq * Time.time)/ 2;
-        particleColor.b = (particleBaseFloat) + Mathf.Sin((Mathf.PI * 2 + 480) * particleColorFreq * Time.time) / 2;
+        particleColor.g = (particleBaseFloat) + Mathf.Sin(Mathf.PI * 2 * particleColorFreq * Time.time + 240 * Mathf.Deg2Rad)/ 2;
+        particleColor.b = (particleBaseFloat) + Mathf.Sin(Mathf.PI * 2 * particleColorFreq * Time.time + 480 * Mathf.Deg2Rad) / 2;
         particleColor.a = 1;
 
         for (int i = 0; particleCnt > i; i++)

@@ -30,6 +30,9 @@ public class SparkTests : World
         Hold(50, 12);
         Hold(50, 30);
         Assert.False(spark.isPlaying);
+        test.transform.GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(20, 10);
+        Hold(10, 8);
+        Assert.True(spark.isPlaying);
 
         Object.Destroy(test.gameObject);
         Host.Step();
