@@ -18,7 +18,7 @@ public class test3 : MonoBehaviour {
 
     private int particleCnt;
     public float dirLerp = 0.5f;
-    private float hitWeightMin = 48;
+    private float maxHitDistance = 48;
     private float hitWeightMax = 44;
 
     /// <summary>
@@ -105,7 +105,7 @@ public class test3 : MonoBehaviour {
 
 
         // Past 48 units the sparks stop; 48 also scales the emission curve below.
-        if (item.GetDistance() > hitWeightMin)
+        if (item.GetDistance() > maxHitDistance)
         {
             StopParticle();
             return;
@@ -161,8 +161,8 @@ public class test3 : MonoBehaviour {
         // Maps rate 0..0.35 to a cone of 120°..14°; e.g. 0.175 gives 67°.
         angle = this.particleMaxAngle - (this.particleMaxAngle - this.particleMinAngle) * newLayRate * (1f / maxLayRate);
 
-        Vector2 particleDir2 = Rotate(item.GetDirection() , 90).normalized;
-        float aDot = Vector2.Dot(fromToNearPoint, particleDir2);
+        Vector2 laserNormal = Rotate(item.GetDirection() , 90).normalized;
+        float aDot = Vector2.Dot(fromToNearPoint, laserNormal);
 
 
         bool isInverse = false;
@@ -189,44 +189,43 @@ public class test3 : MonoBehaviour {
         float adjustAngle;
         if (isInverse)
         {
-            particleDir2 = Rotate(item.GetDirection(), 90 * -1);
+            laserNormal = Rotate(item.GetDirection(), -90);
         }
         else
         {
-            particleDir2 = Rotate(item.GetDirection(), 90);
+            laserNormal = Rotate(item.GetDirection(), 90);
         }
 
 
-        HibanaBuriedItem hbi = new HibanaBuriedItem(particleDir2, vecR, item.GetNearPoint(), false);
+        HibanaBuriedItem buriedItem = new HibanaBuriedItem(laserNormal, vecR, item.GetNearPoint(), false);
         
 
-        if (hbi.IsBuried())
+        if (buriedItem.IsBuried())
         {
             // The rotation sign follows the same side, so the edge turns the same way on both
             // sides.
-            adjustAngle = hbi.GetBuriedAngle() * ((isInverse != true) ? 1 : -1);
+            adjustAngle = buriedItem.GetBuriedAngle() * ((isInverse != true) ? 1 : -1);
             vecR = Rotate(vecR, adjustAngle).normalized;
         }
 
 
                 
-        float currSpan  = 0f;
             float adjust    = .5f;
 
-            currSpan = Vector2.Angle(vecR, vecL);
+            float currSpan = Vector2.Angle(vecR, vecL);
 
             // Turning vecR by half the span lands on the cone's centre line.
             Vector2 spreadDir = Rotate(vecR, currSpan * ((isInverse != true) ? adjust : -adjust));
 
-        float aDotValue;
+        float emissionDistance;
         if (item.IsInsideLaser())
         {
             // Inside the beam the curve is sampled at its strongest end, 1.
-            aDotValue = 0f;
+            emissionDistance = 0f;
         }
         else
         {
-            aDotValue = item.GetDistance();
+            emissionDistance = item.GetDistance();
         }
 
         for (int i = 0; particleCnt > i; i++)
@@ -242,11 +241,10 @@ public class test3 : MonoBehaviour {
 
 
                 // Distance 0..48 maps to curve input 1..0; e.g. 12 gives 0.75.
-                emission.rateOverTime = this.particleAnimationCurve.Evaluate((48f - aDotValue) / 48f) * emissions[i];
+                emission.rateOverTime = this.particleAnimationCurve.Evaluate((maxHitDistance - emissionDistance) / maxHitDistance) * emissions[i];
                 
                 
-                Vector3 newAngle;
-                newAngle = Quaternion.FromToRotation(Vector3.right, spreadDir.normalized).eulerAngles;
+                Vector3 newAngle = Quaternion.FromToRotation(Vector3.right, spreadDir.normalized).eulerAngles;
                 
                 // The arc sweeps from the shape's start angle, so backing off half the span
                 // centres it on spreadDir.
