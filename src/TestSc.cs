@@ -11,7 +11,7 @@ public class TestSc : MonoBehaviour
     public GameObject pc = null;
 
     RectTransform rect;
-    RectTransform white;
+    RectTransform mirror;
 
     bool isPlayParticle = false;
 
@@ -29,7 +29,7 @@ public class TestSc : MonoBehaviour
     void Start()
     {
             rect = GetComponent<RectTransform>();
-            white = this.transform.GetChild(0).GetComponent<RectTransform>();
+            mirror = this.transform.GetChild(0).GetComponent<RectTransform>();
 
             particleObj = Instantiate(particlePrefab, sortGrp.transform, false);
 
@@ -53,10 +53,10 @@ public class TestSc : MonoBehaviour
             // with 90 anyway.
             pos.z = 10f;
 
-            Vector3 pos2 = Camera.main.ScreenToWorldPoint(pos);
-            pos2.z = 90f;
+            Vector3 worldPos = Camera.main.ScreenToWorldPoint(pos);
+            worldPos.z = 90f;
 
-            pc.gameObject.transform.position = pos2;
+            pc.gameObject.transform.position = worldPos;
         }
 
         DrawFireSpark();
@@ -95,49 +95,49 @@ public class TestSc : MonoBehaviour
     {
         float rayRange = 16f;
         Vector2 rayStart = pc.transform.position;
-        Vector2 mirrorPos = white.transform.position;
-        Vector2 rightTopMirrorPoint = white.transform.position;
-        Vector2 rightBottomMirrorPoint = white.transform.position;
-        Vector2 leftTopMirrorPoint = white.transform.position;
+        Vector2 mirrorPos = mirror.transform.position;
+        Vector2 rightTopMirrorPoint = mirror.transform.position;
+        Vector2 rightBottomMirrorPoint = mirror.transform.position;
+        Vector2 mirrorEndPoint = mirror.transform.position;
         Vector2 mirrorScale = new Vector2();
 
-        mirrorScale.x = white.rect.width;
-        mirrorScale.y = white.rect.height;
-        mirrorScale *= white.transform.lossyScale;
+        mirrorScale.x = mirror.rect.width;
+        mirrorScale.y = mirror.rect.height;
+        mirrorScale *= mirror.transform.lossyScale;
 
         // The mirror's x-axis direction in radians; the mirror is treated as a rectangle of width
         // mirrorScale.x along this axis.
-        float angelZ = white.transform.eulerAngles.z * Mathf.Deg2Rad;
+        float angleZ = mirror.transform.eulerAngles.z * Mathf.Deg2Rad;
 
-        leftTopMirrorPoint.x += (mirrorScale.x * Mathf.Cos(angelZ));
-        leftTopMirrorPoint.y += (mirrorScale.x * Mathf.Sin(angelZ));
+        mirrorEndPoint.x += (mirrorScale.x * Mathf.Cos(angleZ));
+        mirrorEndPoint.y += (mirrorScale.x * Mathf.Sin(angleZ));
 
 
         // Unit vector pointing along the mirror's width, from the point offset by the width back
         // toward the mirror's pivot.
-        Vector2 vector = (mirrorPos - leftTopMirrorPoint).normalized;
+        Vector2 vector = (mirrorPos - mirrorEndPoint).normalized;
 
         float halfUp = mirrorScale.y / 2;
 
         // Perpendicular to the mirror axis with length half the height, so the two long edges lie
-        // at mirrorPos ± p and leftTopMirrorPoint ± p.
+        // at mirrorPos ± p and mirrorEndPoint ± p.
         Vector2 p = Quaternion.Euler(0, 0, 90) * vector * halfUp;
 
         rightTopMirrorPoint = mirrorPos - p;
         rightBottomMirrorPoint = mirrorPos + p;
-        Vector2 leftBottomMirrorPoint1 = leftTopMirrorPoint - p;
-        Vector2 leftBottomMirrorPoint2 = leftTopMirrorPoint + p;
+        Vector2 leftTopMirrorPoint = mirrorEndPoint - p;
+        Vector2 leftBottomMirrorPoint = mirrorEndPoint + p;
 
         float outRangeLine = 0.0f;
-        Vector2 upAndDownLine1 = Vector2.zero;
-        Vector2 upAndDownLine2 = Vector2.zero;
+        Vector2 topEdgePoint = Vector2.zero;
+        Vector2 bottomEdgePoint = Vector2.zero;
 
-        BulletManager.ClosestPtPointSegment(rayStart, rightTopMirrorPoint, leftBottomMirrorPoint1, ref outRangeLine, ref upAndDownLine1);
-        BulletManager.ClosestPtPointSegment(rayStart, rightBottomMirrorPoint, leftBottomMirrorPoint2, ref outRangeLine, ref upAndDownLine2);
+        BulletManager.ClosestPtPointSegment(rayStart, rightTopMirrorPoint, leftTopMirrorPoint, ref outRangeLine, ref topEdgePoint);
+        BulletManager.ClosestPtPointSegment(rayStart, rightBottomMirrorPoint, leftBottomMirrorPoint, ref outRangeLine, ref bottomEdgePoint);
 
         Vector2 reflectionPoint;
-        float length1 = Vector2.Distance(rayStart, upAndDownLine1);
-        float length2 = Vector2.Distance(rayStart, upAndDownLine2);
+        float length1 = Vector2.Distance(rayStart, topEdgePoint);
+        float length2 = Vector2.Distance(rayStart, bottomEdgePoint);
         Vector2 rightMirrorPoint, leftMirrorPoint;
         float length;
 
@@ -145,18 +145,18 @@ public class TestSc : MonoBehaviour
         // edge.
         if (length1 > length2)
         {
-            reflectionPoint = upAndDownLine2;
+            reflectionPoint = bottomEdgePoint;
 
             rightMirrorPoint = rightBottomMirrorPoint;
-            leftMirrorPoint = leftBottomMirrorPoint2;
+            leftMirrorPoint = leftBottomMirrorPoint;
             length = length2;
         }
         else
         {
-            reflectionPoint = upAndDownLine1;
+            reflectionPoint = topEdgePoint;
 
             rightMirrorPoint = rightTopMirrorPoint;
-            leftMirrorPoint = leftBottomMirrorPoint1;
+            leftMirrorPoint = leftTopMirrorPoint;
             length = length1;
         }
 
@@ -166,21 +166,21 @@ public class TestSc : MonoBehaviour
         // skipped.
         if (dot != 0.0f)
         {
-            Vector2 temptVe;
+            Vector2 shortEdgeDir;
             float angle1;
             float angle2;
 
             if (dot < 0.0f)
             {
-                temptVe = (rightTopMirrorPoint - rightBottomMirrorPoint).normalized;
-                angle1 = Vector3.Angle(temptVe, rayStart - rightTopMirrorPoint);
-                angle2 = Vector3.Angle(-temptVe, rayStart - rightBottomMirrorPoint);
+                shortEdgeDir = (rightTopMirrorPoint - rightBottomMirrorPoint).normalized;
+                angle1 = Vector3.Angle(shortEdgeDir, rayStart - rightTopMirrorPoint);
+                angle2 = Vector3.Angle(-shortEdgeDir, rayStart - rightBottomMirrorPoint);
             }
             else
             {
-                temptVe = (leftBottomMirrorPoint1 - leftBottomMirrorPoint2).normalized;
-                angle1 = Vector3.Angle(temptVe, rayStart - leftBottomMirrorPoint1);
-                angle2 = Vector3.Angle(-temptVe, rayStart - leftBottomMirrorPoint2);
+                shortEdgeDir = (leftTopMirrorPoint - leftBottomMirrorPoint).normalized;
+                angle1 = Vector3.Angle(shortEdgeDir, rayStart - leftTopMirrorPoint);
+                angle2 = Vector3.Angle(-shortEdgeDir, rayStart - leftBottomMirrorPoint);
             }
 
             // If the marker sits at 90 degrees or more from both ends of the chosen short edge, it
