@@ -12,7 +12,7 @@ public class AdmobExample : MonoBehaviour {
 
     public Canvas adLoadCanvas;
     private bool isRewarded = false;
-    private Coroutine corutine;
+    private Coroutine coroutine;
 
     // メソッド(Unityイベント) ----
 
@@ -38,7 +38,7 @@ public class AdmobExample : MonoBehaviour {
         isRewarded = false;
         adLoadCanvas.gameObject.SetActive(true);
         // The coroutine handle is kept so the cancel button can stop it.
-        corutine = StartCoroutine(AdmobManager.Instance.ShowReward(new AdsRewardCallback(RewardCallback)));
+        coroutine = StartCoroutine(AdmobManager.Instance.ShowReward(new AdsRewardCallback(RewardCallback)));
     }
 
     // 動画(登録するメソッドがない方)
@@ -46,21 +46,21 @@ public class AdmobExample : MonoBehaviour {
     {
         isRewarded = false;
         adLoadCanvas.gameObject.SetActive(true);
-        corutine = StartCoroutine(StartReward());
+        coroutine = StartCoroutine(StartReward());
     }
 
     // インタースティシャル
     public void OnButtonInterstitial()
     {
         adLoadCanvas.gameObject.SetActive(true);
-        corutine = StartCoroutine(AdmobManager.Instance.ShowInterstitial(new AdsInterstitialCallback(InterstitialCallback), true));
+        coroutine = StartCoroutine(AdmobManager.Instance.ShowInterstitial(new AdsInterstitialCallback(InterstitialCallback), true));
     }
 
     // インタースティシャル(登録するメソッドがない方)
     public void OnButtonInterstitial2()
     {
         adLoadCanvas.gameObject.SetActive(true);
-        corutine = StartCoroutine(StartInterstitial());
+        coroutine = StartCoroutine(StartInterstitial());
     }
 
 
@@ -69,7 +69,7 @@ public class AdmobExample : MonoBehaviour {
     {
         // Only the most recently started ad coroutine is stopped. The loading canvas then closes
         // through its DialogManager.
-        StopCoroutine(corutine);
+        StopCoroutine(coroutine);
         adLoadCanvas.GetComponent<DialogManager>().OnDialogClose();
     }
 
