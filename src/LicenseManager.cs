@@ -31,7 +31,7 @@ public class LicenseManager : MonoBehaviour
             str = str.Replace("\n", string.Empty);
             LicenseJson json = JsonUtility.FromJson<LicenseJson>(str);
 
-            var licensePanel = (GameObject)Instantiate(licensePanelPrefab, scrollRect.content.transform);
+            var licensePanel = Instantiate(licensePanelPrefab, scrollRect.content.transform);
             // The prefab needs children named Name and Content with a Text component, or Find
             // returns null and this line throws.
             licensePanel.transform.Find("Name").GetComponent<Text>().text = json.title;

@@ -69,8 +69,7 @@ public class ProfileManager : MonoBehaviour
             starText.text = StarCalc.GetAllStarNum().ToString();
         }
 
-        string verNumText = Application.version.ToString();
-        versionText.text = verNumText;
+        versionText.text = Application.version;
     }
 
     void Update()
