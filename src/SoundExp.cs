@@ -24,17 +24,17 @@ public sealed class MonoPInvokeCallbackAttribute : System.Attribute
 public class SoundExp : MonoBehaviour
 {
 
-    private int b;
+    private int testIntValue;
 
     private int testInt
     {
         get
         {
-            return this.b;
+            return this.testIntValue;
         }
         set
         {
-            this.b = value;
+            this.testIntValue = value;
             
         }
     }

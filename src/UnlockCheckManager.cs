@@ -127,8 +127,8 @@ public class UnlockCheckManager : MonoBehaviour
         {
             // The ending dialog opens only once. The saved flag is set before the dialog opens,
             // and only when no unlock is pending and the star total is exactly 18.
-            bool showd = SaveData.Instance.main.GetBoolean("is_show_ending_dialog", false);
-            if (!showd)
+            bool shown = SaveData.Instance.main.GetBoolean("is_show_ending_dialog", false);
+            if (!shown)
             {
                 SaveData.Instance.main.SetBoolean("is_show_ending_dialog", true);
                 endingDialogObject.SetActive(true);
